@@ -1,0 +1,9 @@
+/// <summary>
+/// A FallableObject steps through these in order and never goes back.
+/// </summary>
+public enum FallableObjectState
+{
+    SAFE,
+    FALLING,
+    BROKEN
+}
