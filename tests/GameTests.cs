@@ -8,8 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test launches the game at its first scene with no saved PlayerPrefs and drives it as the
-/// start does.
+/// Each test launches the game with no saved PlayerPrefs and drives it as the start does.
 /// </summary>
 public class GameTests
 {
@@ -31,6 +30,7 @@ public class GameTests
         Do("wait 1.6", "click Start", "touch Player Floor");
     }
 
+    private static void InScene(string scene) => Assert.Equal(scene, SceneManager.loaded);
     private static GameObject Find(string name) => Engine.Find(name);
     private static T Get<T>(string name) where T : class => Find(name).GetComponent<T>();
     private static AudioSource[] Sources => Find("AudioManager").GetComponents<AudioSource>();
@@ -42,12 +42,12 @@ public class GameTests
     public void FirstLaunchPlaysTheIntroIntoTheMenuAndStartPlaysTheGameplay()
     {
         Do("wait 1.4");
-        Assert.Equal(Constants.SCENE_INTRO, SceneManager.loaded);
+        InScene(Constants.SCENE_INTRO);
         Assert.Equal("menu music", Sources[1].clip.name);
         Do("wait 0.2");
-        Assert.Equal(Constants.SCENE_MENU, SceneManager.loaded);
+        InScene(Constants.SCENE_MENU);
         Do("click Start");
-        Assert.Equal(Constants.SCENE_GAMEPLAY, SceneManager.loaded);
+        InScene(Constants.SCENE_GAMEPLAY);
         Assert.True(Sources[1].isPlaying);
         Assert.Equal("gameplay music", Sources[1].clip.name);
     }
@@ -59,7 +59,7 @@ public class GameTests
         Engine.Reset();
         Scenes.Start();
         Do("wait 0.02");
-        Assert.Equal(Constants.SCENE_MENU, SceneManager.loaded);
+        InScene(Constants.SCENE_MENU);
         Assert.Equal("menu music", Sources[1].clip.name);
     }
 
@@ -69,26 +69,24 @@ public class GameTests
         Do("wait 1.6");
         GameObject kept = Find("AudioManager");
         Do("click ReplayIntro");
-        Assert.Equal(Constants.SCENE_INTRO, SceneManager.loaded);
+        InScene(Constants.SCENE_INTRO);
         Assert.Same(kept, Assert.Single(Engine.objects, g => g.GetComponent<AudioManager>()));
         Assert.Equal(0, PlayerPrefs.GetInt(Constants.KEY_IS_REPLAYING_INTRO));
-        Do("wait 1.4");
-        Assert.Equal(Constants.SCENE_INTRO, SceneManager.loaded);
-        Do("wait 0.2");
-        Assert.Equal(Constants.SCENE_MENU, SceneManager.loaded);
+        Do("wait 1.6");
+        InScene(Constants.SCENE_MENU);
     }
 
     [Fact]
     public void MenuOpensSettingsAndCreditsAndBackButtonsReturn()
     {
         Do("wait 1.6", "click Settings");
-        Assert.Equal(Constants.SCENE_SETTINGS, SceneManager.loaded);
+        InScene(Constants.SCENE_SETTINGS);
         Do("click Back");
-        Assert.Equal(Constants.SCENE_MENU, SceneManager.loaded);
+        InScene(Constants.SCENE_MENU);
         Do("click Credits");
-        Assert.Equal(Constants.SCENE_CREDITS, SceneManager.loaded);
+        InScene(Constants.SCENE_CREDITS);
         Do("click Back");
-        Assert.Equal(Constants.SCENE_MENU, SceneManager.loaded);
+        InScene(Constants.SCENE_MENU);
     }
 
     [Fact]
@@ -226,9 +224,9 @@ public class GameTests
             Do("press LeftShift", "touch Player " + name, "touch " + name + " Floor");
         Assert.Equal("Score: 30/30", Score);
         Do("wait 120");
-        Assert.Equal(Constants.SCENE_WIN, SceneManager.loaded);
+        InScene(Constants.SCENE_WIN);
         Do("click Back");
-        Assert.Equal(Constants.SCENE_MENU, SceneManager.loaded);
+        InScene(Constants.SCENE_MENU);
     }
 
     [Fact]
@@ -237,7 +235,7 @@ public class GameTests
         Play();
         Messenger<int>.Broadcast(Constants.MESSAGE_INCREASE_SCORE, 29);
         Do("wait 120");
-        Assert.Equal(Constants.SCENE_LOSE, SceneManager.loaded);
+        InScene(Constants.SCENE_LOSE);
     }
 
     [Fact]

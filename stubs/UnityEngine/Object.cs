@@ -21,19 +21,13 @@ namespace UnityEngine
             return (object)o != null && !o.destroyed;
         }
 
-        /// <summary>
-        /// Copies the original's components onto a new object in the scene.
-        /// </summary>
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
             copy.transform.position = position;
             copy.transform.localEulerAngles = rotation.eulerAngles;
             foreach(Component c in original.components.Skip(1))
-            {
-                Component clone = (Component)c.MemberwiseClone();
-                copy.Add(clone);
-            }
+                copy.Add((Component)c.MemberwiseClone());
             return copy;
         }
 
@@ -187,9 +181,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T AddComponent<T>() where T : Component, new() => Add(new T());
 
-        /// <summary>
-        /// A new component gets Awake, then OnEnable.
-        /// </summary>
         internal T Add<T>(T component) where T : Component
         {
             component.gameObject = this;
