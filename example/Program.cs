@@ -138,18 +138,18 @@ public static class Program
             .Concat(active.Where(g => g.GetComponent<Slider>()).Select(g => g.name + " " + Text(g.GetComponent<Slider>().value)))
             .Concat(active.Where(g => g.tag == "Shelf").Select(g => g.name + (g.GetComponent<Collider2D>().isTrigger ? " lets through" : " solid")))));
         GameObject player = Engine.Find("Player");
+        List<GameObject> drawn = player ? Engine.objects.Where(g => g.GetComponent<SpriteRenderer>()).ToList() : new List<GameObject>();
         if(player)
+        {
             Console.WriteLine("  Player at " + Text(player.transform.position) + ", velocity " + Text(player.GetComponent<Rigidbody2D>().velocity));
-        List<GameObject> drawn = Engine.objects.Where(g => g.GetComponent<SpriteRenderer>()).ToList();
-        IEnumerable<string> objects = drawn.Select(g => g.name + " " + g.GetComponent<SpriteRenderer>().sprite.name
-            + (g.activeInHierarchy && g.GetComponent<SpriteRenderer>().enabled ? "" : " (hidden)")
-            + (g.transform.localEulerAngles.Equals(new Vector3()) ? "" : " turned " + Text(g.transform.localEulerAngles))
-            + (g.name.EndsWith("(Clone)") ? " at " + Text(g.transform.position) : ""));
-        if(drawn.Count + shown.Count > 0)
-            Console.WriteLine("  " + string.Join(", ", objects.Concat(shown.Where(g => !g && player).Select(g => g.name + " gone"))));
-        shown = drawn;
-        if(Camera.main)
+            Console.WriteLine("  " + string.Join(", ", drawn.Select(g => g.name + " " + g.GetComponent<SpriteRenderer>().sprite.name
+                + (g.activeInHierarchy && g.GetComponent<SpriteRenderer>().enabled ? "" : " (hidden)")
+                + (g.transform.localEulerAngles.Equals(new Vector3()) ? "" : " turned " + Text(g.transform.localEulerAngles))
+                + (g.name.EndsWith("(Clone)") ? " at " + Text(g.transform.position) : ""))
+                .Concat(shown.Where(g => !g).Select(g => g.name + " gone"))));
             Console.WriteLine("  camera at " + Text(Camera.main.transform.position));
+        }
+        shown = drawn;
         AudioSource[] sources = Engine.objects.First(g => g.GetComponent<AudioManager>()).GetComponents<AudioSource>();
         Console.WriteLine("  music: " + (sources[1].isPlaying ? sources[1].clip.name : "none") + ", volumes " + Text(sources[0].volume) + " effects and "
             + Text(sources[1].volume) + " music, effects played: " + string.Join(", ", sources[0].played.Select(c => c.name)));
