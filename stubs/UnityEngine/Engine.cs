@@ -52,14 +52,16 @@ namespace UnityEngine
 
         public static void Touch(GameObject a, GameObject b)
         {
-            contacts.Add((a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>()));
-            Contact(a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>(), "Enter");
+            (Collider2D, Collider2D) pair = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
+            contacts.Add(pair);
+            Contact(pair.Item1, pair.Item2, "Enter");
         }
 
         public static void Part(GameObject a, GameObject b)
         {
-            contacts.Remove((a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>()));
-            Contact(a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>(), "Exit");
+            (Collider2D, Collider2D) pair = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
+            contacts.Remove(pair);
+            Contact(pair.Item1, pair.Item2, "Exit");
         }
 
         /// <summary>
