@@ -29,7 +29,7 @@ public class AudioManager : MonoBehaviour
         bgmAudioSource.loop = true;
 
         // The volume message names double as PlayerPrefs keys. On first run the inspector volumes
-        // are stored as the saved values.
+        // are stored as the saved values; the saved values then set the sources' volumes.
         if(!PlayerPrefs.HasKey(Constants.MESSAGE_CHANGE_FX_VOLUME))
         {
             PlayerPrefs.SetFloat(Constants.MESSAGE_CHANGE_FX_VOLUME, fxAudioSource.volume);
@@ -39,6 +39,9 @@ public class AudioManager : MonoBehaviour
         {
             PlayerPrefs.SetFloat(Constants.MESSAGE_CHANGE_BGM_VOLUME, bgmAudioSource.volume);
         }
+
+        fxAudioSource.volume = PlayerPrefs.GetFloat(Constants.MESSAGE_CHANGE_FX_VOLUME);
+        bgmAudioSource.volume = PlayerPrefs.GetFloat(Constants.MESSAGE_CHANGE_BGM_VOLUME);
     }
     
     private void OnEnable()

@@ -71,7 +71,7 @@ public class Controller2D : MonoBehaviour
             StartCoroutine(GoBackToNormalSpriteAfter(2f));
         }
         
-        if(Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.D))
+        if(Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.D) || Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.RightArrow))
         {
             if(grounded)
             {
@@ -104,7 +104,7 @@ public class Controller2D : MonoBehaviour
 
         // A dash multiplies the force by 20000. With speed 3 and a 0.02 s step, that is 3 × 0.02 ×
         // 20000 = 1200.
-        rb.AddForce(new Vector2(dir, 0) * speed * Time.deltaTime * (dashing ? 20000 : 1));
+        rb.AddForce(new Vector2(dir, 0) * speed * Time.fixedDeltaTime * (dashing ? 20000 : 1));
 
         // A dash skips the walk animation and the speed cap below, so it can exceed maxSpeed.
         if(dashing) return;

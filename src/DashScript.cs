@@ -7,7 +7,7 @@ public class DashScript : MonoBehaviour
     public bool isDashing { get; protected set; }
 
     /// <summary>
-    /// Each press sets isDashing and schedules it to clear one second later. FallableObject reads
+    /// Each press sets isDashing and schedules it to clear one second after the last press. FallableObject reads
     /// it to decide whether a touch knocks an object down.
     /// </summary>
     private void Dash()
@@ -17,6 +17,7 @@ public class DashScript : MonoBehaviour
         // The audio cue is sent even when no listener is registered.
         Messenger.Broadcast(Constants.MESSAGE_AUDIO_DASH, MessengerMode.DONT_REQUIRE_LISTENER);
 
+        StopAllCoroutines();
         StartCoroutine(EndDash());
     }
 

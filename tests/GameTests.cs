@@ -101,6 +101,10 @@ public class GameTests
         Assert.Equal(0.8f, PlayerPrefs.GetFloat(Constants.MESSAGE_CHANGE_FX_VOLUME));
         Do("click Back", "click Settings");
         Assert.Equal(0.3f, Get<Slider>("MusicVolume").value);
+        Engine.Reset();
+        Scenes.Start();
+        Assert.Equal(0.3f, Sources[1].volume);
+        Assert.Equal(0.8f, Sources[0].volume);
     }
 
     [Fact]
@@ -178,8 +182,12 @@ public class GameTests
     public void DashingPushesTheLastWayFacedForOneSecond()
     {
         Play();
-        Do("press A", "press LeftShift");
-        Assert.True(Body.velocity.x < -10);
+        Do("press A");
+        Engine.frame = 0.05f;
+        Do("hold LeftShift");
+        Engine.frame = Engine.step;
+        Do("release LeftShift");
+        Assert.Equal(-26.5f, Body.velocity.x, 1);
         Assert.Equal("dash", Sprite("Player"));
         Assert.Equal("dash", Sources[0].played.Last().name);
         Do("wait 0.9");

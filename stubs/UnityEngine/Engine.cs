@@ -9,6 +9,8 @@ namespace UnityEngine
     public static class Engine
     {
         public const float step = 0.02f;
+        // A frame's length; physics keeps the fixed step however fast the machine draws frames.
+        public static float frame = step;
         public static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<(Collider2D, Collider2D)> contacts = new List<(Collider2D, Collider2D)>();
 
@@ -35,7 +37,7 @@ namespace UnityEngine
                 foreach((Collider2D a, Collider2D b) in contacts.ToArray())
                     Contact(a, b, "Stay");
             }
-            Time.deltaTime = step * Time.timeScale;
+            Time.deltaTime = frame * Time.timeScale;
             foreach(MonoBehaviour s in scripts.Where(Live))
                 s.Send("Update");
             foreach(MonoBehaviour s in scripts.Where(s => !s.destroyed))
@@ -46,7 +48,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for(int i = 0; i < Math.Round(seconds / step); i++)
+            for(int i = 0; i < Math.Round(seconds / frame); i++)
                 Frame();
         }
 
@@ -107,6 +109,7 @@ namespace UnityEngine
             Input.before.Clear();
             Input.mouseHeld = false;
             Time.timeScale = 1;
+            frame = step;
         }
     }
 }

@@ -14,7 +14,9 @@ namespace UnityEngine
         S,
         Z,
         Space,
-        LeftShift
+        LeftShift,
+        LeftArrow,
+        RightArrow
     }
 
     /// <summary>
@@ -32,13 +34,14 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && before.Contains(key);
         public static bool GetButtonDown(string button) => button == "Jump" && GetKeyDown(KeyCode.Space);
-        public static float GetAxis(string axis) => axis == "Horizontal" ? (GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.A) ? 1f : 0f) : 0f;
+        public static float GetAxis(string axis) => axis == "Horizontal" ? (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1f : 0f) : 0f;
         public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
     }
 
     public static class Time
     {
         public static float deltaTime;
+        public static float fixedDeltaTime = Engine.step;
         public static float timeScale = 1f;
     }
 
