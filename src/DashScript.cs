@@ -7,8 +7,8 @@ public class DashScript : MonoBehaviour
     public bool isDashing { get; protected set; }
 
     /// <summary>
-    /// Each press sets isDashing and schedules it to clear one second after the last press. FallableObject reads
-    /// it to decide whether a touch knocks an object down.
+    /// Each press sets isDashing and schedules it to clear one second after the last press.
+    /// FallableObject reads it to decide whether a touch knocks an object down.
     /// </summary>
     private void Dash()
     {
