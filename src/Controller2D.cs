@@ -117,9 +117,9 @@ public class Controller2D : MonoBehaviour
         }
 
         // Caps horizontal speed at maxSpeed in the current direction and keeps vertical speed.
-        Vector2 upForce = new Vector2(rb.velocity.x, 0);
+        Vector2 horizontalVelocity = new Vector2(rb.velocity.x, 0);
 
-        if(upForce.magnitude > maxSpeed)
+        if(horizontalVelocity.magnitude > maxSpeed)
         {
             rb.velocity = new Vector2(dir * maxSpeed, rb.velocity.y);
         }
