@@ -18,8 +18,7 @@ public class DownJumpScript : MonoBehaviour
         // through. currentShelf is set only by trigger entry.
         if(Input.GetKey(KeyCode.S) && currentShelf != null && currentShelf.transform.position.y < transform.position.y)
         {
-            BoxCollider2D shelf = currentShelf.GetComponent<BoxCollider2D>();
-            shelf.isTrigger = true;
+            currentShelf.GetComponent<BoxCollider2D>().isTrigger = true;
         }
     }
 }

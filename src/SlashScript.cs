@@ -63,8 +63,7 @@ public class SlashScript : MonoBehaviour
         float rotZ = Mathf.Atan2(diff.y,diff.x) * Mathf.Rad2Deg;
         Quaternion rot = Quaternion.AngleAxis(rotZ, Vector3.forward);
 
-        GameObject tmp = Instantiate (slash, pos, rot);
-        ListOfSlashes.Add(tmp);
+        ListOfSlashes.Add(Instantiate (slash, pos, rot));
 
         slashCounter++;
         mouseEnterPosition = new Vector2();
